@@ -125,7 +125,7 @@ public class ZuJianButtonsPanel : MonoBehaviour
 		GameObject sceneGo = uiButtonGo.GetComponent<PreZuJianUiButtonItem>().zuJianGo;
 		if(editStatus == enEditStatus.LianJieZuJian)
 		{
-			if(sceneGo.GetComponent<PreZuJianItem>().zuJianType == enZuJianType.Rope)
+			if(sceneGo.GetComponent<PreZuJianItem>().zuJianType == enZuJianType.ShengZi)
 			{
 				GameManager.gameManagerInsta.ShowPromptText("绳子不能连绳子" , true);
 			}
@@ -162,11 +162,11 @@ public class ZuJianButtonsPanel : MonoBehaviour
 			// not stay visible for a piece of another type.
 			addJieDianButtonGo.SetActive(false);
 			lianJieJieDianButtonGo.SetActive(false);
-			if(preZuJianItem.zuJianType == enZuJianType.ZhiDian || preZuJianItem.zuJianType == enZuJianType.Rope)
+			if(preZuJianItem.zuJianType == enZuJianType.ZhiDian || preZuJianItem.zuJianType == enZuJianType.ShengZi)
 			{
 				addJieDianButtonGo.SetActive(true);
 			}
-			if(preZuJianItem.zuJianType == enZuJianType.Rope)
+			if(preZuJianItem.zuJianType == enZuJianType.ShengZi)
 			{
 				lianJieJieDianButtonGo.SetActive(true);
 			}
