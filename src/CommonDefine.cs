@@ -129,6 +129,71 @@ public class CommonDefine
         zuJianTypeList.Add(enZuJianType.TaoDao);
         xiaoMieDuiXiangs.Add(enZuJianType.ShanGuang, zuJianTypeList);
 
+        zuJianTypeList = new List<enZuJianType>();
+        zuJianTypeList.Add(enZuJianType.Player);
+        zuJianTypeList.Add(enZuJianType.ShaShou);
+        zuJianTypeList.Add(enZuJianType.LaoHu);
+        zuJianTypeList.Add(enZuJianType.ShiZi);
+        zuJianTypeList.Add(enZuJianType.Lang);
+        zuJianTypeList.Add(enZuJianType.Gou);
+        xiaoMieDuiXiangs.Add(enZuJianType.JianCi1, zuJianTypeList);
+
+        zuJianTypeList = new List<enZuJianType>();
+        zuJianTypeList.Add(enZuJianType.Player);
+        xiaoMieDuiXiangs.Add(enZuJianType.ShaShou, zuJianTypeList);
+
+        zuJianTypeList = new List<enZuJianType>();
+        zuJianTypeList.Add(enZuJianType.Player);
+        zuJianTypeList.Add(enZuJianType.ShaShou);
+        zuJianTypeList.Add(enZuJianType.LaoHu);
+        zuJianTypeList.Add(enZuJianType.ShiZi);
+        zuJianTypeList.Add(enZuJianType.Lang);
+        zuJianTypeList.Add(enZuJianType.Gou);
+        // The cannon aims at and its shell kills the same types, through one shared list.
+        xiaoMieDuiXiangs.Add(enZuJianType.DaPao, zuJianTypeList);
+        xiaoMieDuiXiangs.Add(enZuJianType.PaoDan, zuJianTypeList);
+
+        zuJianTypeList = new List<enZuJianType>();
+        zuJianTypeList.Add(enZuJianType.Player);
+        zuJianTypeList.Add(enZuJianType.ShaShou);
+        // Every beast hunts from one shared list.
+        xiaoMieDuiXiangs.Add(enZuJianType.LaoHu, zuJianTypeList);
+        xiaoMieDuiXiangs.Add(enZuJianType.ShiZi, zuJianTypeList);
+        xiaoMieDuiXiangs.Add(enZuJianType.Lang, zuJianTypeList);
+        xiaoMieDuiXiangs.Add(enZuJianType.Gou, zuJianTypeList);
+
+        zuJianTypeList = new List<enZuJianType>();
+        zuJianTypeList.Add(enZuJianType.LaoHu);
+        zuJianTypeList.Add(enZuJianType.ShiZi);
+        zuJianTypeList.Add(enZuJianType.Lang);
+        zuJianTypeList.Add(enZuJianType.Gou);
+        xiaoMieDuiXiangs.Add(enZuJianType.ShiWu, zuJianTypeList);
+
+        zuJianTypeList = new List<enZuJianType>();
+        zuJianTypeList.Add(enZuJianType.Player);
+        zuJianTypeList.Add(enZuJianType.ShaShou);
+        // Coin and beauty lure from one shared list.
+        xiaoMieDuiXiangs.Add(enZuJianType.JinQian, zuJianTypeList);
+        xiaoMieDuiXiangs.Add(enZuJianType.MeiNv, zuJianTypeList);
+
+        zuJianTypeList = new List<enZuJianType>();
+        zuJianTypeList.Add(enZuJianType.Player);
+        zuJianTypeList.Add(enZuJianType.ShaShou);
+        zuJianTypeList.Add(enZuJianType.LaoHu);
+        zuJianTypeList.Add(enZuJianType.ShiZi);
+        zuJianTypeList.Add(enZuJianType.Lang);
+        zuJianTypeList.Add(enZuJianType.Gou);
+        xiaoMieDuiXiangs.Add(enZuJianType.TiaoBan, zuJianTypeList);
+
+        zuJianTypeList = new List<enZuJianType>();
+        zuJianTypeList.Add(enZuJianType.Player);
+        zuJianTypeList.Add(enZuJianType.ShaShou);
+        zuJianTypeList.Add(enZuJianType.LaoHu);
+        zuJianTypeList.Add(enZuJianType.ShiZi);
+        zuJianTypeList.Add(enZuJianType.Lang);
+        zuJianTypeList.Add(enZuJianType.Gou);
+        xiaoMieDuiXiangs.Add(enZuJianType.HeWuQi, zuJianTypeList);
+
         // Level files must be numbered 1, 2, 3 with no gap; counting stops at the first missing
         // number, so if 4 is missing then 5 and later are never counted.
         sumLevel = 0;

@@ -76,11 +76,11 @@ public class PlayerController : MonoBehaviour
         {
             if (menTransfrom != null)
             {
-                // Moving left translates in local space with a negative speed; the 180° Y flip is
-                // tracked by isDiaoTou so it happens only when the direction changes.
+                // Moves in world space along x, so the 180° Y flip, tracked by isDiaoTou so it
+                // happens only when the direction changes, does not turn the step around.
                 if (menTransfrom.position.x > transform.position.x)
                 {
-                    transform.Translate(Vector3.right * moveSpeed * Time.deltaTime, Space.Self);
+                    transform.Translate(Vector3.right * moveSpeed * Time.deltaTime, Space.World);
                     if (isDiaoTou)
                     {
                         transform.Rotate(new Vector3(0, 180, 0));
@@ -89,7 +89,7 @@ public class PlayerController : MonoBehaviour
                 }
                 else
                 {
-                    transform.Translate(Vector3.right * -moveSpeed * Time.deltaTime, Space.Self);
+                    transform.Translate(Vector3.right * -moveSpeed * Time.deltaTime, Space.World);
                     if (!isDiaoTou)
                     {
                         transform.Rotate(new Vector3(0, 180, 0));

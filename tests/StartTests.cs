@@ -55,6 +55,7 @@ public class StartTests
     public void ClearingTheLastLevelShowsTheEndingThenTheLevelList()
     {
         using var game = new TestGame();
+        File.Delete(Path.Combine(game.directory, "Assets", "Resources", "GameLevelDatas", "2.txt"));
         game.Start();
         PlayThroughStory(game);
         game.Run(CutLevel1Rope);
@@ -108,7 +109,7 @@ public class StartTests
     public void SoundButtonMutesAndTheChoiceSurvivesARestart()
     {
         using var game = new TestGame();
-        PlayerPrefs.SetInt(CommonDefine.MaxLevelKey, 1);
+        PlayerPrefs.SetInt(CommonDefine.MaxLevelKey, 2);
         PlayerPrefs.Save();
         string screen = game.Start().ScreenText();
         Assert.Contains("MuteAudio", screen);
