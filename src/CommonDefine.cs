@@ -136,7 +136,12 @@ public class CommonDefine
         zuJianTypeList.Add(enZuJianType.ShiZi);
         zuJianTypeList.Add(enZuJianType.Lang);
         zuJianTypeList.Add(enZuJianType.Gou);
+        // Spikes, cannon, shell, springboard and nuke act on the same types through this one list.
         xiaoMieDuiXiangs.Add(enZuJianType.JianCi1, zuJianTypeList);
+        xiaoMieDuiXiangs.Add(enZuJianType.DaPao, zuJianTypeList);
+        xiaoMieDuiXiangs.Add(enZuJianType.PaoDan, zuJianTypeList);
+        xiaoMieDuiXiangs.Add(enZuJianType.TiaoBan, zuJianTypeList);
+        xiaoMieDuiXiangs.Add(enZuJianType.HeWuQi, zuJianTypeList);
 
         zuJianTypeList = new List<enZuJianType>();
         zuJianTypeList.Add(enZuJianType.Player);
@@ -145,22 +150,13 @@ public class CommonDefine
         zuJianTypeList = new List<enZuJianType>();
         zuJianTypeList.Add(enZuJianType.Player);
         zuJianTypeList.Add(enZuJianType.ShaShou);
-        zuJianTypeList.Add(enZuJianType.LaoHu);
-        zuJianTypeList.Add(enZuJianType.ShiZi);
-        zuJianTypeList.Add(enZuJianType.Lang);
-        zuJianTypeList.Add(enZuJianType.Gou);
-        // The cannon aims at and its shell kills the same types, through one shared list.
-        xiaoMieDuiXiangs.Add(enZuJianType.DaPao, zuJianTypeList);
-        xiaoMieDuiXiangs.Add(enZuJianType.PaoDan, zuJianTypeList);
-
-        zuJianTypeList = new List<enZuJianType>();
-        zuJianTypeList.Add(enZuJianType.Player);
-        zuJianTypeList.Add(enZuJianType.ShaShou);
-        // Every beast hunts from one shared list.
+        // The beasts hunt, and coin and beauty lure, the same types through this one list.
         xiaoMieDuiXiangs.Add(enZuJianType.LaoHu, zuJianTypeList);
         xiaoMieDuiXiangs.Add(enZuJianType.ShiZi, zuJianTypeList);
         xiaoMieDuiXiangs.Add(enZuJianType.Lang, zuJianTypeList);
         xiaoMieDuiXiangs.Add(enZuJianType.Gou, zuJianTypeList);
+        xiaoMieDuiXiangs.Add(enZuJianType.JinQian, zuJianTypeList);
+        xiaoMieDuiXiangs.Add(enZuJianType.MeiNv, zuJianTypeList);
 
         zuJianTypeList = new List<enZuJianType>();
         zuJianTypeList.Add(enZuJianType.LaoHu);
@@ -168,31 +164,6 @@ public class CommonDefine
         zuJianTypeList.Add(enZuJianType.Lang);
         zuJianTypeList.Add(enZuJianType.Gou);
         xiaoMieDuiXiangs.Add(enZuJianType.ShiWu, zuJianTypeList);
-
-        zuJianTypeList = new List<enZuJianType>();
-        zuJianTypeList.Add(enZuJianType.Player);
-        zuJianTypeList.Add(enZuJianType.ShaShou);
-        // Coin and beauty lure from one shared list.
-        xiaoMieDuiXiangs.Add(enZuJianType.JinQian, zuJianTypeList);
-        xiaoMieDuiXiangs.Add(enZuJianType.MeiNv, zuJianTypeList);
-
-        zuJianTypeList = new List<enZuJianType>();
-        zuJianTypeList.Add(enZuJianType.Player);
-        zuJianTypeList.Add(enZuJianType.ShaShou);
-        zuJianTypeList.Add(enZuJianType.LaoHu);
-        zuJianTypeList.Add(enZuJianType.ShiZi);
-        zuJianTypeList.Add(enZuJianType.Lang);
-        zuJianTypeList.Add(enZuJianType.Gou);
-        xiaoMieDuiXiangs.Add(enZuJianType.TiaoBan, zuJianTypeList);
-
-        zuJianTypeList = new List<enZuJianType>();
-        zuJianTypeList.Add(enZuJianType.Player);
-        zuJianTypeList.Add(enZuJianType.ShaShou);
-        zuJianTypeList.Add(enZuJianType.LaoHu);
-        zuJianTypeList.Add(enZuJianType.ShiZi);
-        zuJianTypeList.Add(enZuJianType.Lang);
-        zuJianTypeList.Add(enZuJianType.Gou);
-        xiaoMieDuiXiangs.Add(enZuJianType.HeWuQi, zuJianTypeList);
 
         // Level files must be numbered 1, 2, 3 with no gap; counting stops at the first missing
         // number, so if 4 is missing then 5 and later are never counted.
