@@ -30,6 +30,7 @@ public class EditorTests
     public void ALevelBuiltAndSavedIsListedReloadedAndPlayed()
     {
         using var game = new TestGame();
+        File.Delete(Path.Combine(game.directory, "Assets", "Resources", "GameLevelDatas", "2.txt"));
         game.Start(isEditMode: true);
         Run(game, "click InitLevelButton|click AddZuJianButton|click ZhiDian|tap 960 972|tap 960 972");
         var buttons = EditManager.editManagerInsta.zuJianButtonsPanel;
