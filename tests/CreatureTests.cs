@@ -16,10 +16,7 @@ public class CreatureTests
     static TestGame Play(string pieces, string hinges = "2,1")
     {
         var game = new TestGame();
-        game.WriteLevel(2, Floor + pieces, hinges);
-        PlayerPrefs.SetInt(CommonDefine.MaxLevelKey, 1);
-        PlayerPrefs.Save();
-        game.Start();
+        game.StartAtLevel2(Floor + pieces, hinges);
         return game;
     }
 

@@ -17,13 +17,9 @@ public class PieceTests
     const string Anchor = "90,ZhiDian,-8,4,0,0,0,0,91,ShengZi,-8,3.5,0,0,0,0,";
     const string Floor = "80,DiBan,0,-3,0,0,0,0,";
 
-    /// <summary>Starts the level as level 2, where a game resumes after level 1.</summary>
     static void Play(TestGame game, string pieces, string hinges = "", bool isEditMode = false)
     {
-        game.WriteLevel(2, Anchor + pieces.TrimEnd(','), "91,90" + hinges);
-        PlayerPrefs.SetInt(CommonDefine.MaxLevelKey, 1);
-        PlayerPrefs.Save();
-        game.Start(isEditMode);
+        game.StartAtLevel2(Anchor + pieces.TrimEnd(','), "91,90" + hinges, isEditMode);
         if (isEditMode) game.Run("click 2");
     }
 

@@ -48,6 +48,16 @@ public sealed class TestGame : IDisposable
         File.WriteAllText(Path.Combine(directory, "Assets", "Resources", "GameLevelDatas", n + ".txt"), pieces + "\r\n" + hinges);
     }
 
+    /// <summary>Writes the pieces as level 2 and starts where a game resumes once level 1 is
+    /// cleared.</summary>
+    public GameHost StartAtLevel2(string pieces, string hinges, bool isEditMode = false)
+    {
+        WriteLevel(2, pieces, hinges);
+        PlayerPrefs.SetInt(CommonDefine.MaxLevelKey, 1);
+        PlayerPrefs.Save();
+        return Start(isEditMode);
+    }
+
     /// <summary>Starts the game as the host does, in play or edit mode.</summary>
     public GameHost Start(bool isEditMode = false)
     {
