@@ -18,7 +18,6 @@ namespace UnityEngine
         public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
         public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
         public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
-        public override string ToString() => $"({x:F2}, {y:F2})";
     }
 
     public struct Vector3
@@ -39,7 +38,6 @@ namespace UnityEngine
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
         public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
-        public static Vector3 operator *(float d, Vector3 a) => a * d;
         public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
         /// <summary>Equal when closer than 1e-5, as in Unity.</summary>
         public static bool operator ==(Vector3 a, Vector3 b) => (a - b).magnitude < 1e-5f;
@@ -59,7 +57,6 @@ namespace UnityEngine
             if (distance <= maxDistanceDelta || distance == 0) return target;
             return current + delta / distance * maxDistanceDelta;
         }
-        public override string ToString() => $"({x:F2}, {y:F2}, {z:F2})";
     }
 
     public struct Quaternion
@@ -153,7 +150,6 @@ namespace UnityEngine
         public static Color red => new Color(1, 0, 0);
         public static Color green => new Color(0, 1, 0);
         public static Color white => new Color(1, 1, 1);
-        public override string ToString() => $"RGBA({r:F3}, {g:F3}, {b:F3}, {a:F3})";
     }
 
     public struct Rect

@@ -167,6 +167,7 @@ namespace UnityEngine
             Input.GetKeyDown(KeyCode.Mouse0) && rect.Contains(new Vector2(Input.pointer.x, Screen.height - Input.pointer.y));
     }
 
+    /// <summary>Named by CommonDefine's using alias; the game draws its numbers from System.Random.</summary>
     public static class Random { }
 
     public class AudioSource : Behaviour

@@ -16,20 +16,19 @@ namespace UnityEngine
         public Vector3 localScale = Vector3.one;
 
         /// <summary>Setting it keeps the world position and rotation.</summary>
-        public Transform parent { get { return parentTransform; } set { SetParent(value, true); } }
-
-        public void SetParent(Transform newParent, bool worldPositionStays)
+        public Transform parent
         {
-            bool wasActive = gameObject.activeInHierarchy;
-            Vector3 worldPosition = position;
-            Quaternion worldRotation = rotation;
-            SetParentRaw(newParent);
-            if (worldPositionStays)
+            get { return parentTransform; }
+            set
             {
+                bool wasActive = gameObject.activeInHierarchy;
+                Vector3 worldPosition = position;
+                Quaternion worldRotation = rotation;
+                SetParentRaw(value);
                 position = worldPosition;
                 rotation = worldRotation;
+                Scene.ActivationChanged(gameObject, wasActive);
             }
-            Scene.ActivationChanged(gameObject, wasActive);
         }
 
         internal void SetParentRaw(Transform newParent)
