@@ -172,7 +172,7 @@ public class GamePanel : GameCore
             }
         }
 
-        string[] shuZhouStrings = allStrings[1].Split(new char[] { ',' }); //枢轴信息数据集
+        string[] shuZhouStrings = allStrings[1].Split(new char[] { ',' }, System.StringSplitOptions.RemoveEmptyEntries); //枢轴信息数据集
         // Pairs of ids: the hinge goes on A and connects to B's Rigidbody2D; an unknown id throws
         // KeyNotFoundException.
         for (int i = 0; i < shuZhouStrings.Length; i += 2)

@@ -77,6 +77,20 @@ public class EditorTests
         Assert.Equal(hungAt, player.position.y);
         Run(game, "drag 900 864 1020 864|wait 1");
         Assert.True(player.position.y < -1);
+
+        // A level with no hinge saves an empty hinge line, and opens in the editor and in play.
+        game.Start(isEditMode: true);
+        Run(game, "click InitLevelButton|click AddZuJianButton|click DiBan|tap 960 216|click AddZuJianButton|click Men|"
+            + "tap 1392 324|click AddZuJianButton|click Player|tap 960 324|wait 1|click SaveGuanKaButton");
+        Assert.EndsWith("\r\n", Level(game, 3));
+        game.Start(isEditMode: true);
+        Assert.Contains("[GamePanel] 3/3", game.Run("click 3"));
+        Assert.Equal("DiBan Men Player", string.Join(" ", game.Game.gamePanel.zuJianItemList.Select(z => z.zuJianType)));
+        PlayerPrefs.SetInt(CommonDefine.MaxLevelKey, 2);
+        PlayerPrefs.Save();
+        Assert.Contains("[GamePanel] 3/3", game.Start().ScreenText());
+        game.Run("wait 3");
+        Assert.Equal(3, PlayerPrefs.GetInt(CommonDefine.MaxLevelKey));
     }
 
     [Fact]
