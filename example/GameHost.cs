@@ -1,5 +1,6 @@
-// The game's start: builds the scene, runs the engine loop on the stand-in in stubs/ and plays from
-// typed commands (click NAME, tap X Y, drag X1 Y1 X2 Y2, wait S), printing the screen after each.
+// The game's start: builds the scene (or, with --demo, the analytics demo scene), runs the engine
+// loop on the stand-in in stubs/ and plays from typed commands (click NAME, tap X Y,
+// drag X1 Y1 X2 Y2, wait S), printing the screen after each.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -10,21 +11,32 @@ using UnityEngine.UI;
 
 public class GameHost
 {
+    /// <summary>The game's scene; null in the analytics demo scene.</summary>
     public readonly SceneBuilder scene;
 
-    GameHost(bool isEditMode) { scene = SceneBuilder.Build(isEditMode); }
+    GameHost(bool isEditMode, bool isDemo)
+    {
+        if (!isDemo) scene = SceneBuilder.Build(isEditMode);
+        else
+        {
+            // The analytics demo scene: one object holding its menu and its analytics start.
+            var demo = new GameObject("Demo");
+            demo.AddComponent<Entry>();
+            demo.AddComponent<UmengGameExample>();
+        }
+    }
 
     /// <summary>Builds the scene (Awake runs as it activates) and runs the first frame.</summary>
-    public static GameHost Start(bool isEditMode)
+    public static GameHost Start(bool isEditMode, bool isDemo = false)
     {
-        var host = new GameHost(isEditMode);
+        var host = new GameHost(isEditMode, isDemo);
         EngineHost.RunFrame();
         return host;
     }
 
     public static void Main(string[] args)
     {
-        var host = Start(args.Contains("--edit"));
+        var host = Start(args.Contains("--edit"), args.Contains("--demo"));
         Console.WriteLine(host.ScreenText());
         string line;
         while ((line = Console.ReadLine()) != null)
@@ -44,7 +56,7 @@ public class GameHost
         switch (words[0])
         {
             case "click":
-                var button = FindButton(string.Join(" ", words.Skip(1)));
+                var button = scene == null ? null : FindButton(string.Join(" ", words.Skip(1)));
                 if (button != null) button.onClick.Invoke();
                 else error = "no such button";
                 break;
@@ -64,6 +76,8 @@ public class GameHost
         EngineHost.RunFrame();
         return (error == null ? "" : error + "\n") + ScreenText();
     }
+
+    bool IsEditing => scene != null && scene.gameManager.isEditMode;
 
     IEnumerable<T> Active<T>(Transform t) where T : Component
     {
@@ -86,7 +100,7 @@ public class GameHost
     /// <summary>The editor's overlay button under a screen point, the topmost one.</summary>
     PreZuJianUiButtonItem OverlayAt(Vector2 point)
     {
-        if (!scene.gameManager.isEditMode) return null;
+        if (!IsEditing) return null;
         return Active<PreZuJianUiButtonItem>(scene.editManager.zuJianButtonsPanel.zuJianUiButtonRoot).LastOrDefault(item =>
         {
             Vector3 centre = item.transform.position;
@@ -100,7 +114,7 @@ public class GameHost
         EngineHost.SetPointer(point, true);
         var overlay = OverlayAt(point);
         if (overlay != null) overlay.GetComponent<Button>().onClick.Invoke();
-        else if (scene.gameManager.isEditMode && scene.editManager.zuJianButtonsPanel.nullImageGo.activeInHierarchy)
+        else if (IsEditing && scene.editManager.zuJianButtonsPanel.nullImageGo.activeInHierarchy)
         {
             scene.editManager.zuJianButtonsPanel.nullImageGo.GetComponent<Button>().onClick.Invoke();
         }
@@ -125,9 +139,14 @@ public class GameHost
         EngineHost.SetPointer(to, false);
     }
 
-    /// <summary>Each active panel with the texts it shows, the prompt, and the level's pieces.</summary>
+    /// <summary>Each active panel with the texts it shows, the prompt, and the level's pieces; in the
+    /// demo scene, the scene last asked for.</summary>
     public string ScreenText()
     {
+        if (scene == null)
+        {
+            return Application.loadedLevelName == null ? "No scene asked for yet" : "Scene asked for: " + Application.loadedLevelName;
+        }
         var text = new StringBuilder();
         for (int i = 0; i < scene.canvas.childCount; i++)
         {

@@ -107,8 +107,7 @@ public class AdsTests
         game.Start();
         Assert.Equal("TapTap", Umeng.Analytics.channelId);
 
-        new GameObject().AddComponent<UmengGameExample>();
-        EngineHost.RunFrame();
+        game.Start(isDemo: true);
         Assert.Equal("umeng", Umeng.Analytics.channelId);
         Assert.True(Umeng.Analytics.logEnabled);
     }
@@ -140,14 +139,11 @@ public class AdsTests
     public void EntryButtonsAskForTheirScenes()
     {
         using var game = new TestGame();
-        new GameObject().AddComponent<Entry>();
+        game.Start(isDemo: true);
         // Screen y is up; the buttons stand 100, 300 and 500 from the top of a 1080-high screen.
-        foreach (var (y, scene) in new[] { (930, "AnalyticsEntry"), (730, "PushDemo"), (530, "SocialDemo") })
-        {
-            EngineHost.SetPointer(new Vector2(400, y), true);
-            EngineHost.RunFrame();
-            EngineHost.SetPointer(new Vector2(400, y), false);
-            Assert.Equal(scene, Application.loadedLevelName);
-        }
+        Assert.Equal("Scene asked for: AnalyticsEntry", game.Run("tap 400 930"));
+        Assert.Equal("Scene asked for: PushDemo", game.Run("tap 400 730"));
+        Assert.Equal("Scene asked for: SocialDemo", game.Run("tap 400 530"));
+        Assert.Equal("Scene asked for: SocialDemo", game.Run("tap 400 300"));
     }
 }

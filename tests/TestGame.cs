@@ -58,12 +58,12 @@ public sealed class TestGame : IDisposable
         return Start(isEditMode);
     }
 
-    /// <summary>Starts the game as the host does, in play or edit mode.</summary>
-    public GameHost Start(bool isEditMode = false)
+    /// <summary>Starts the game as the host does, in play or edit mode, or the analytics demo scene.</summary>
+    public GameHost Start(bool isEditMode = false, bool isDemo = false)
     {
         EngineHost.ClearScene();
         CommonDefine.xiaoMieDuiXiangs.Clear();
-        return host = GameHost.Start(isEditMode);
+        return host = GameHost.Start(isEditMode, isDemo);
     }
 
     public string Run(string command) => host.Run(command);
