@@ -9,8 +9,8 @@ using Xunit;
 /// <summary>Ads, analytics, the purchase prompt and the analytics demo menu, on their stand-ins.</summary>
 public class AdsTests
 {
-    // A player resting on the floor walks to the door beside it; the rope hangs out of the way.
-    const string WalkToDoor = "0,ZhiDian,-3,4,0,0,0,0,1,ShengZi,-3,3.5,0,0,0,0,2,Player,0,-2.15,0,0,0,0,3,DiBan,0,-3,0,0,0,0,4,Men,1.5,-2,0,0,0,0";
+    // A player resting on the floor walks to the door beside it.
+    const string WalkToDoor = "2,Player,0,-2.15,0,0,0,0,3,DiBan,0,-3,0,0,0,0,4,Men,1.5,-2,0,0,0,0";
 
     static AndroidJavaObject Activity =>
         new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity");
@@ -22,7 +22,7 @@ public class AdsTests
     public void AnInterstitialFollowsALevelAboveThreeAtMostOnceInTenSecondsAndNotWhenAdsAreOff()
     {
         using var game = new TestGame(withRepoAssets: false);
-        for (int n = 1; n <= 7; n++) game.WriteLevel(n, WalkToDoor, "1,0");
+        for (int n = 1; n <= 7; n++) game.WriteLevel(n, WalkToDoor, "");
         PlayerPrefs.SetInt(CommonDefine.MaxLevelKey, 1);
         PlayerPrefs.Save();
         Activity.calls.Clear();

@@ -8,12 +8,10 @@ public class CreatureTests
 {
     // Floor top at y = -2.75; a 1x1 piece rests at -2.25, the player at -2.15.
     const string Floor = "0,DiBan,0,-3,0,0,0,0,";
-    // A rope hung from a pin: every level needs a hinge pair.
-    const string Rope = "1,ZhiDian,0,4,0,0,0,0,2,ShengZi,0,3.5,0,0,0,0,";
     const string Failure = "[GameOverPanel] Failure | Restart";
 
     /// <summary>Writes the pieces as level 2 and resumes there, after level 1 counts as cleared.</summary>
-    static TestGame Play(string pieces, string hinges = "2,1")
+    static TestGame Play(string pieces, string hinges = "")
     {
         var game = new TestGame();
         game.StartAtLevel2(Floor + pieces, hinges);
@@ -42,7 +40,7 @@ public class CreatureTests
     [Fact]
     public void KillerShootsThePlayer()
     {
-        using var game = Play(Rope + "3,ShaShou,-3.5,-2.25,0,0,0,0,4,Player,3.5,-2.15,0,0,0,0");
+        using var game = Play("3,ShaShou,-3.5,-2.25,0,0,0,0,4,Player,3.5,-2.15,0,0,0,0");
         game.Run("wait 0.1");
         var shots = Physics2D.OverlapAreaAll(new Vector2(-10, -10), new Vector2(10, 10)).Where(c => c.GetComponent<PreZiDanItem>() != null);
         Assert.Single(shots);
@@ -55,7 +53,7 @@ public class CreatureTests
     [Fact]
     public void CoinLuresTheKillerAndBothVanish()
     {
-        using var game = Play(Rope + "3,ShaShou,-3,-2.25,0,0,0,0,4,JinQian,1,-2.25,0,0,0,0");
+        using var game = Play("3,ShaShou,-3,-2.25,0,0,0,0,4,JinQian,1,-2.25,0,0,0,0");
         Assert.True(HasHeart(Piece(game, enZuJianType.ShaShou)));
         game.Run("wait 3");
         Assert.Null(Piece(game, enZuJianType.ShaShou));
@@ -65,7 +63,7 @@ public class CreatureTests
     [Fact]
     public void BeautyLuresThePlayerAwayFromTheDoorToAFailure()
     {
-        using var game = Play(Rope + "3,MeiNv,-3,-2.25,0,0,0,0,4,Player,0,-2.15,0,0,0,0,5,Men,3.5,-2,0,0,0,0");
+        using var game = Play("3,MeiNv,-3,-2.25,0,0,0,0,4,Player,0,-2.15,0,0,0,0,5,Men,3.5,-2,0,0,0,0");
         string screen = game.Run("wait 2");
         Assert.Contains(Failure, screen);
         var player = Piece(game, enZuJianType.Player);
@@ -76,7 +74,7 @@ public class CreatureTests
     [Fact]
     public void FoodLuresTheBeastAwayFromThePlayerAndBothVanish()
     {
-        using var game = Play(Rope + "3,ShiWu,-3,-2.25,0,0,0,0,4,Gou,0,-2.25,0,0,0,0,5,Player,3,-2.15,0,0,0,0");
+        using var game = Play("3,ShiWu,-3,-2.25,0,0,0,0,4,Gou,0,-2.25,0,0,0,0,5,Player,3,-2.15,0,0,0,0");
         game.Run("wait 1");
         Assert.Null(Piece(game, enZuJianType.Gou));
         Assert.Null(Piece(game, enZuJianType.ShiWu));

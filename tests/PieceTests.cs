@@ -13,13 +13,11 @@ public class Spawned : MonoBehaviour
 /// <summary>The pieces' scripts, each on a small level played through the host.</summary>
 public class PieceTests
 {
-    // A pivot and rope far to the left, so that every level has the hinge pair it needs.
-    const string Anchor = "90,ZhiDian,-8,4,0,0,0,0,91,ShengZi,-8,3.5,0,0,0,0,";
     const string Floor = "80,DiBan,0,-3,0,0,0,0,";
 
     static void Play(TestGame game, string pieces, string hinges = "", bool isEditMode = false)
     {
-        game.StartAtLevel2(Anchor + pieces.TrimEnd(','), "91,90" + hinges, isEditMode);
+        game.StartAtLevel2(pieces.TrimEnd(','), hinges, isEditMode);
         if (isEditMode) game.Run("click 2");
     }
 
@@ -42,7 +40,7 @@ public class PieceTests
     public void BombOnThePlayerFailsTheLevelWithItsExplosion()
     {
         using var game = new TestGame();
-        Play(game, Floor + "1,ZhiDian,0,2,0,0,0,0,2,ShengZi,0,1.5,0,0,0,0,3,ZhaDan,0,0.9,0,0,0,0,4,Player,0,-2.15,0,0,0,0", ",2,1,3,2");
+        Play(game, Floor + "1,ZhiDian,0,2,0,0,0,0,2,ShengZi,0,1.5,0,0,0,0,3,ZhaDan,0,0.9,0,0,0,0,4,Player,0,-2.15,0,0,0,0", "2,1,3,2");
         Spawned.all.Clear();
         game.Game.gamePanel.preZhaDanTeXiaoGo.AddComponent<Spawned>();
         game.Run("drag 900 702 1020 702");
@@ -62,7 +60,7 @@ public class PieceTests
         using var game = new TestGame();
         Play(game, Floor + "81,DiBan,8,-3,0,0,0,0,1,ZhiDian,0,2,0,0,0,0,2,ShengZi,0,1.5,0,0,0,0,3,HeWuQi,0,0.9,0,0,0,0," +
             "4,Player,1.5,-2.15,0,0,0,0,5,Qiang1,-3,-1.75,0,0,0,0,6,LaoHu,-2,-2.25,0,0,0,0,7,Qiang1,-1,-1.75,0,0,0,0," +
-            "8,Qiang1,6,-1.75,0,0,0,0,9,Gou,7,-2.25,0,0,0,0,10,Qiang1,8,-1.75,0,0,0,0", ",2,1,3,2");
+            "8,Qiang1,6,-1.75,0,0,0,0,9,Gou,7,-2.25,0,0,0,0,10,Qiang1,8,-1.75,0,0,0,0", "2,1,3,2");
         game.Run("drag 900 702 1020 702");
         string screen = game.Run("wait 1");
         Assert.Null(Piece(game, 3));
@@ -77,7 +75,7 @@ public class PieceTests
     public void SpringboardThrowsThePlayerUpOnceAndRemovesItself()
     {
         using var game = new TestGame();
-        Play(game, Floor + "1,ZhiDian,0,4,0,0,0,0,2,ShengZi,0,3.5,0,0,0,0,3,Player,0,2.7,0,0,0,0,4,TiaoBan,0,-2.25,0,0,0,0", ",3,2,2,1");
+        Play(game, Floor + "1,ZhiDian,0,4,0,0,0,0,2,ShengZi,0,3.5,0,0,0,0,3,Player,0,2.7,0,0,0,0,4,TiaoBan,0,-2.25,0,0,0,0", "3,2,2,1");
         var player = Piece(game, 3).transform;
         game.Run("drag 900 918 1020 918");
         var heights = new List<float>();
