@@ -117,7 +117,7 @@ public class GameCore : MonoBehaviour {
                     if (index == 0)
                     {
                         tempGo.transform.localPosition = Vector3.zero;
-                        tempGo.transform.Translate(obj.transform.up * anchor);
+                        tempGo.transform.Translate(obj.transform.up * anchor * -1);
                         lineRenderer.SetPosition(++index, tempGo.transform.position);
                     }
                     ++index;

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -93,8 +94,8 @@ public class GamePanel : GameCore
             // Enum.Parse throws on an unknown type name, and the enum's byte value indexes the
             // prefab list, so enum order and prefab list order must match.
             enZuJianType type = (enZuJianType)System.Enum.Parse(typeof(enZuJianType), zuJianStrings[i + 1]);
-            Vector3 vector = new Vector3(float.Parse(zuJianStrings[i + 2]), float.Parse(zuJianStrings[i + 3]), float.Parse(zuJianStrings[i + 4]));
-            Vector3 vector1 = new Vector3(float.Parse(zuJianStrings[i + 5]), float.Parse(zuJianStrings[i + 6]), float.Parse(zuJianStrings[i + 7]));
+            Vector3 vector = new Vector3(float.Parse(zuJianStrings[i + 2], CultureInfo.InvariantCulture), float.Parse(zuJianStrings[i + 3], CultureInfo.InvariantCulture), float.Parse(zuJianStrings[i + 4], CultureInfo.InvariantCulture));
+            Vector3 vector1 = new Vector3(float.Parse(zuJianStrings[i + 5], CultureInfo.InvariantCulture), float.Parse(zuJianStrings[i + 6], CultureInfo.InvariantCulture), float.Parse(zuJianStrings[i + 7], CultureInfo.InvariantCulture));
 
             // 创建组件
             GameObject zuJianGo = Instantiate(zuJianYuSheGoList[(byte)type], GameManager.gameManagerInsta.gameSceneTransfrom);

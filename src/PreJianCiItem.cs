@@ -48,6 +48,6 @@ public class PreJianCiItem : MonoBehaviour
             GameManager.gameManagerInsta.DoGameOver(false);
         }
 
-        GameManager.gameManagerInsta.gamePanel.DeleteZuJian(collision.collider.gameObject);
+        GameManager.gameManagerInsta.gamePanel.DeleteZuJian(zuJianItem.gameObject);
     }
 }

@@ -43,8 +43,7 @@ public class PreZhaDanItem : MonoBehaviour
             default:
                 break;
         }
-        // Uses the collider's object, which can be a child of the body that owns the component.
-        GameManager.gameManagerInsta.gamePanel.DeleteZuJian(collision.collider.gameObject);
+        GameManager.gameManagerInsta.gamePanel.DeleteZuJian(zuJianItem.gameObject);
         // The effect is spawned before the bomb is deleted so it appears at the bomb's position.
         GameObject teXiaoGo = GameObject.Instantiate(GameManager.gameManagerInsta.gamePanel.preZhaDanTeXiaoGo);
         teXiaoGo.transform.position = transform.position;

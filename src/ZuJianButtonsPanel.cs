@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.Events;
@@ -311,12 +312,12 @@ public class ZuJianButtonsPanel : MonoBehaviour
 			}
 			jiedianString = jiedianString + zuJianItem.zuJianId 
 				+ "," + zuJianItem.zuJianType 
-				+ "," + zuJianItem.transform.position.x 
-				+ "," + zuJianItem.transform.position.y
-				+ "," + zuJianItem.transform.position.z
-				+ "," + zuJianItem.transform.rotation.eulerAngles.x
-				+ "," + zuJianItem.transform.rotation.eulerAngles.y
-				+ "," + zuJianItem.transform.rotation.eulerAngles.z					
+				+ "," + zuJianItem.transform.position.x.ToString(CultureInfo.InvariantCulture) 
+				+ "," + zuJianItem.transform.position.y.ToString(CultureInfo.InvariantCulture)
+				+ "," + zuJianItem.transform.position.z.ToString(CultureInfo.InvariantCulture)
+				+ "," + zuJianItem.transform.rotation.eulerAngles.x.ToString(CultureInfo.InvariantCulture)
+				+ "," + zuJianItem.transform.rotation.eulerAngles.y.ToString(CultureInfo.InvariantCulture)
+				+ "," + zuJianItem.transform.rotation.eulerAngles.z.ToString(CultureInfo.InvariantCulture)					
 				;
 			// Hinges are stored on the owning piece, so each link is written once, as owner id
 			// then connected id.

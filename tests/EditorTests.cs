@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -91,6 +92,28 @@ public class EditorTests
         Assert.Contains("[GamePanel] 3/3", game.Start().ScreenText());
         game.Run("wait 3");
         Assert.Equal(3, PlayerPrefs.GetInt(CommonDefine.MaxLevelKey));
+    }
+
+    [Fact]
+    public void ALevelOpensAndSavesWithDecimalPointsUnderACommaCulture()
+    {
+        var oldCulture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            using var game = new TestGame(withRepoAssets: false);
+            const string pieces = "0,DiBan,0,-3,0,0,0,0,1,Men,4,-2,0,0,0,0,2,Player,0.5,-2.15,0,0,0,0";
+            game.WriteLevel(1, pieces, "");
+            game.Start(isEditMode: true);
+            Run(game, "click 1");
+            Assert.Equal(-2.15f, Piece(game, 2).transform.position.y, 3);
+            Assert.Contains("Prompt (green): 保存成功", Run(game, "click SaveGuanKaButton"));
+            Assert.Equal(pieces + "\r\n", Level(game, 1));
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = oldCulture;
+        }
     }
 
     [Fact]

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -100,6 +101,19 @@ public class PieceTests
         game.Run("wait 1");
         Assert.Null(Piece(game, 1));
         Assert.NotNull(Piece(game, 80));
+    }
+
+    static string Points(LineRenderer line) => string.Join(" ", Enumerable.Range(0, line.positionCount)
+        .Select(i => string.Format(CultureInfo.InvariantCulture, "{0:F2},{1:F2}", line.GetPosition(i).x, line.GetPosition(i).y)));
+
+    [Fact]
+    public void RopeLinesRunFromEndToEndOfEachTuZhuChainAndTurnedPiece()
+    {
+        using var game = new TestGame();
+        Play(game, Floor + "1,ZhiDian,0,2,0,0,0,0,2,TuZhu,0,1.5,0,0,0,0,3,TuZhu,0,1,0,0,0,0,4,TuZhu,3,-2.5,0,0,0,90", "2,1,3,2");
+        game.Run("wait 0.1");
+        Assert.Equal(new[] { "0.00,1.75 0.00,1.25 0.00,0.75", "2.50,-2.50 3.50,-2.50" },
+            game.Game.gamePanel.lineGoList.Select(go => Points(go.GetComponent<LineRenderer>())));
     }
 
     [Fact]
