@@ -42,7 +42,11 @@ public class AdmobController
     void LoadinterstitialAd()
     {
         // A new InterstitialAd is created on every load, including after each close, and handlers
-        // are attached to that fresh object.
+        // are attached to that fresh object; the previous one is destroyed first.
+        if (interstitialAd != null)
+        {
+            interstitialAd.Destroy();
+        }
         interstitialAd = new InterstitialAd(adUnitIds[enAdType.Interstitial]);
         // Called when the ad fails to load.
         interstitialAd.OnAdFailedToLoad += HandlerOnInterstitialAdFailedToLoad;
@@ -105,8 +109,8 @@ public class AdmobController
     /// </summary>
     public void ShowInterstitialAd()
     {
-        // Throws if Interstitial was never initialised. When nothing is loaded, the call only logs
-        // and does not load again.
+        // Throws if Interstitial was never initialised. When nothing is loaded, the call logs and
+        // loads again, as the reward video does.
         if (interstitialAd.IsLoaded())
         {
             interstitialAd.Show();
@@ -114,6 +118,7 @@ public class AdmobController
         else
         {
             Debug.Log("没有可显示的广告");
+            LoadinterstitialAd();
         }
     }
     AdCallBack doUserReward;

@@ -55,8 +55,7 @@ public class PrePaoDanItem : MonoBehaviour
             transform.parent.position = Vector3.MoveTowards(transform.parent.position, targetTransfrom.position, moveSpeed * Time.deltaTime);
             yield return new WaitForEndOfFrame();
         }
-        // Only this child is destroyed when the target is gone, so the parent root object stays in
-        // the scene.
-        Destroy(gameObject);
+        // The target is gone: the whole shell goes, as on a hit.
+        Destroy(transform.parent.gameObject);
     }
 }

@@ -11,7 +11,7 @@ public class TestScript : MonoBehaviour
         GameObject go = new GameObject();
         go.transform.position = t1.position;
         go.transform.LookAt(t2);
-        go.transform.Translate(go.transform.right * -1);
+        go.transform.Translate(go.transform.right * -1, Space.World);
     }
 
     // Update is called once per frame

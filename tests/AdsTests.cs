@@ -71,7 +71,7 @@ public class AdsTests
     }
 
     [Fact]
-    public void AdmobWithoutAnAdLogsItAndTheRewardVideoSaysSoAndLoadsAgain()
+    public void AdmobWithoutAnAdLogsItAndLoadsAgainAndTheRewardVideoSaysSo()
     {
         var log = new StringWriter();
         var oldError = Console.Error;
@@ -87,7 +87,7 @@ public class AdsTests
             Assert.Equal(1, failedLoads);
 
             admob.ShowInterstitialAd();
-            Assert.EndsWith("没有可显示的广告" + Environment.NewLine, log.ToString());
+            Assert.EndsWith("没有可显示的广告" + Environment.NewLine + "-----------------HandlerOnInterstitialAdFailedToLoad" + Environment.NewLine, log.ToString());
 
             bool noVideo = false;
             admob.ShowRewardBasedVideoAd(null, null, () => noVideo = true);

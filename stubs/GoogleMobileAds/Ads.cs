@@ -56,6 +56,8 @@ namespace GoogleMobileAds.Api
     {
         public InterstitialAd(string adUnitId) { }
         public void LoadAd(AdRequest request) => Load(request);
+        /// <summary>Releases the ad; the stand-in holds nothing native to free.</summary>
+        public void Destroy() { }
     }
 
     public class BannerView : AdBase
