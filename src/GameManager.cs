@@ -166,10 +166,10 @@ public class GameManager : MonoBehaviour
 					}
 					else
 					{
-						float previewDistance = Vector3.Distance(preZuJianItem.transform.position , zhiDingZuJianItem.transform.position);
+						float previousDistance = Vector3.Distance(preZuJianItem.transform.position , zhiDingZuJianItem.transform.position);
 						float nextDistance = Vector3.Distance(otherZuJianItem.transform.position , zhiDingZuJianItem.transform.position);
 
-						if(nextDistance < previewDistance)
+						if(nextDistance < previousDistance)
 						{
 							preZuJianItem = otherZuJianItem;
 						}

@@ -94,13 +94,13 @@ public class GamePanel : GameCore
             // Enum.Parse throws on an unknown type name, and the enum's byte value indexes the
             // prefab list, so enum order and prefab list order must match.
             enZuJianType type = (enZuJianType)System.Enum.Parse(typeof(enZuJianType), zuJianStrings[i + 1]);
-            Vector3 vector = new Vector3(float.Parse(zuJianStrings[i + 2], CultureInfo.InvariantCulture), float.Parse(zuJianStrings[i + 3], CultureInfo.InvariantCulture), float.Parse(zuJianStrings[i + 4], CultureInfo.InvariantCulture));
-            Vector3 vector1 = new Vector3(float.Parse(zuJianStrings[i + 5], CultureInfo.InvariantCulture), float.Parse(zuJianStrings[i + 6], CultureInfo.InvariantCulture), float.Parse(zuJianStrings[i + 7], CultureInfo.InvariantCulture));
+            Vector3 position = new Vector3(float.Parse(zuJianStrings[i + 2], CultureInfo.InvariantCulture), float.Parse(zuJianStrings[i + 3], CultureInfo.InvariantCulture), float.Parse(zuJianStrings[i + 4], CultureInfo.InvariantCulture));
+            Vector3 eulerAngles = new Vector3(float.Parse(zuJianStrings[i + 5], CultureInfo.InvariantCulture), float.Parse(zuJianStrings[i + 6], CultureInfo.InvariantCulture), float.Parse(zuJianStrings[i + 7], CultureInfo.InvariantCulture));
 
             // 创建组件
             GameObject zuJianGo = Instantiate(zuJianYuSheGoList[(byte)type], GameManager.gameManagerInsta.gameSceneTransfrom);
-            zuJianGo.transform.position = vector;
-            zuJianGo.transform.rotation = Quaternion.Euler(vector1);
+            zuJianGo.transform.position = position;
+            zuJianGo.transform.rotation = Quaternion.Euler(eulerAngles);
 
             // 2D组件
             PreZuJianItem zuJian = zuJianGo.GetComponent<PreZuJianItem>();

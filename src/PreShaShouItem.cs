@@ -83,11 +83,11 @@ public class PreShaShouItem : MonoBehaviour
         List<PreZuJianItem> zuJianList = GameManager.gameManagerInsta.GetMuBiaoZuJianList(GetComponent<PreZuJianItem>());
         if (zuJianList.Count > 0)
         {
-            GameObject zuJianGo = GameObject.Instantiate(GameManager.gameManagerInsta.gamePanel.preZiDanGo);
-            zuJianGo.transform.position = transform.position;
+            GameObject ziDanGo = GameObject.Instantiate(GameManager.gameManagerInsta.gamePanel.preZiDanGo);
+            ziDanGo.transform.position = transform.position;
             // The bullet prefab keeps its script on child 0, and that script moves the prefab
             // root.
-            ziDanItem = zuJianGo.transform.GetChild(0).GetComponent<PreZiDanItem>();
+            ziDanItem = ziDanGo.transform.GetChild(0).GetComponent<PreZiDanItem>();
             // Aims at the first entry only. The order of that list is whatever GetMuBiaoZuJianList
             // returns.
             ziDanItem.targetTransfrom = zuJianList[0].transform;
@@ -128,7 +128,7 @@ public class PreShaShouItem : MonoBehaviour
                 // Moves along local right, so after a 180 degree turn about y the same call walks
                 // the other way.
                 transform.Translate(Vector3.right * moveSpeed * Time.deltaTime);
-                bool isCanMove = false;
+                bool isBlocked = false;
                 //朝向射线
                 Ray2D ray = new Ray2D(transform.position, transform.right);
                 // Probe range is 1 unit. Hits on non-components, and on this sniper's own
@@ -148,11 +148,11 @@ public class PreShaShouItem : MonoBehaviour
                     //只要射线所经过的物体有一个不是地板，哪怕他下面是地板也得转弯
                     if (!CommonDefine.keCaiZuJianTypeList.Contains(zuJianItem.zuJianType))
                     {
-                        isCanMove = true;
+                        isBlocked = true;
                         break;
                     }
                 }
-                if (isCanMove)
+                if (isBlocked)
                 {
                     //调头
                     transform.Rotate(new Vector3(0, 180, 0));

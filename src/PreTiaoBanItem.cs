@@ -36,8 +36,8 @@ public class PreTiaoBanItem : MonoBehaviour
                 ridBody2D.constraints = RigidbodyConstraints2D.FreezeAll;
             }
         }
-        List<enZuJianType> typeArray = CommonDefine.xiaoMieDuiXiangs[enZuJianType.TiaoBan];
-        if (typeArray.Contains(zuJianItem.zuJianType))
+        List<enZuJianType> typeList = CommonDefine.xiaoMieDuiXiangs[enZuJianType.TiaoBan];
+        if (typeList.Contains(zuJianItem.zuJianType))
         {
             // Puts the piece 1 unit above the board before the kick, so it does not touch the
             // board again. Example: a vertical speed of -3 becomes 7.

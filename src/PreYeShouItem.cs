@@ -116,7 +116,7 @@ public class PreYeShouItem : MonoBehaviour
             else
             {
                 transform.Translate(Vector3.right * moveSpeed * Time.deltaTime);
-                bool isCanMove = false;
+                bool isBlocked = false;
                 //朝向射线
                 Ray2D ray = new Ray2D(transform.position, transform.right);
                 // Patrol probe range is 1.5 units. It turns around when any non-walkable component
@@ -137,12 +137,12 @@ public class PreYeShouItem : MonoBehaviour
                     //只要射线所经过的物体有一个是可侵犯的物体，哪怕他下面是地板也得转弯
                     if (!CommonDefine.keCaiZuJianTypeList.Contains(zuJianItem.zuJianType))
                     {
-                        isCanMove = true;
+                        isBlocked = true;
                         break;
                     }
 
                 }
-                if (isCanMove)
+                if (isBlocked)
                 {
                     //调头
                     transform.Rotate(new Vector3(0, 180, 0));

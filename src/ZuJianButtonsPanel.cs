@@ -233,10 +233,10 @@ public class ZuJianButtonsPanel : MonoBehaviour
 		// The anchor is set from the new piece while the hinge already points at the selection.
 		CommonDefine.ChangeHingeJointAnchor(zuJianItem , hingeJoint);
 
-		float offsetX = 0.5f;
+		float offsetY = 0.5f;
 		// connectedBody is the selected piece, so a piece at (2, 3) puts the new one at (2, 2.5);
 		// z becomes 0 through the Vector2 cast.
-		newSceneGo.transform.position = (Vector2)hingeJoint.connectedBody.transform.position - new Vector2(0 , offsetX);
+		newSceneGo.transform.position = (Vector2)hingeJoint.connectedBody.transform.position - new Vector2(0 , offsetY);
 
 		lastAddJieDianTime = Time.time;
 		//自动选中
