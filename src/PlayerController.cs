@@ -71,7 +71,6 @@ public class PlayerController : MonoBehaviour
 
     private IEnumerator MoveToMen()
     {
-        float moveSpeed = 2.0f;
         while (true)
         {
             if (menTransfrom != null)
@@ -80,7 +79,7 @@ public class PlayerController : MonoBehaviour
                 // happens only when the direction changes, does not turn the step around.
                 if (menTransfrom.position.x > transform.position.x)
                 {
-                    transform.Translate(Vector3.right * moveSpeed * Time.deltaTime, Space.World);
+                    transform.Translate(Vector3.right * CommonDefine.MoveSpeed * Time.deltaTime, Space.World);
                     if (isDiaoTou)
                     {
                         transform.Rotate(new Vector3(0, 180, 0));
@@ -89,7 +88,7 @@ public class PlayerController : MonoBehaviour
                 }
                 else
                 {
-                    transform.Translate(Vector3.right * -moveSpeed * Time.deltaTime, Space.World);
+                    transform.Translate(Vector3.right * -CommonDefine.MoveSpeed * Time.deltaTime, Space.World);
                     if (!isDiaoTou)
                     {
                         transform.Rotate(new Vector3(0, 180, 0));

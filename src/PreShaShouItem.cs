@@ -97,7 +97,6 @@ public class PreShaShouItem : MonoBehaviour
     }
     IEnumerator MoveIe()
     {
-        float moveSpeed = 2;
         while (true)
         {
             if (xiYinTransfrom != null)
@@ -106,7 +105,7 @@ public class PreShaShouItem : MonoBehaviour
                 // to face it. isDiaoTou tracks the 180 degree flip.
                 if (xiYinTransfrom.position.x > transform.position.x)
                 {
-                    transform.Translate(Vector3.right * moveSpeed * Time.deltaTime, Space.World);
+                    transform.Translate(Vector3.right * CommonDefine.MoveSpeed * Time.deltaTime, Space.World);
                     if (isDiaoTou)
                     {
                         transform.Rotate(new Vector3(0, 180, 0));
@@ -115,7 +114,7 @@ public class PreShaShouItem : MonoBehaviour
                 }
                 else
                 {
-                    transform.Translate(Vector3.right * -moveSpeed * Time.deltaTime, Space.World);
+                    transform.Translate(Vector3.right * -CommonDefine.MoveSpeed * Time.deltaTime, Space.World);
                     if (!isDiaoTou)
                     {
                         transform.Rotate(new Vector3(0, 180, 0));
@@ -127,7 +126,7 @@ public class PreShaShouItem : MonoBehaviour
             {
                 // Moves along local right, so after a 180 degree turn about y the same call walks
                 // the other way.
-                transform.Translate(Vector3.right * moveSpeed * Time.deltaTime);
+                transform.Translate(Vector3.right * CommonDefine.MoveSpeed * Time.deltaTime);
                 bool isBlocked = false;
                 //朝向射线
                 Ray2D ray = new Ray2D(transform.position, transform.right);

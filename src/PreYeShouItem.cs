@@ -88,7 +88,6 @@ public class PreYeShouItem : MonoBehaviour
     }
     IEnumerator MoveIe()
     {
-        float moveSpeed = 2;
         while (true)
         {
             if (xiYinTransfrom != null)
@@ -96,7 +95,7 @@ public class PreYeShouItem : MonoBehaviour
                 if (xiYinTransfrom.position.x > transform.position.x)
                 {
                     // Charges 10 times faster than it patrols: 2 × 10 = 20 units per second.
-                    transform.Translate(Vector3.right * moveSpeed * Time.deltaTime * 10, Space.World);
+                    transform.Translate(Vector3.right * CommonDefine.MoveSpeed * Time.deltaTime * 10, Space.World);
                     if (isDiaoTou)
                     {
                         transform.Rotate(new Vector3(0, 180, 0));
@@ -105,7 +104,7 @@ public class PreYeShouItem : MonoBehaviour
                 }
                 else
                 {
-                    transform.Translate(Vector3.right * -moveSpeed * Time.deltaTime * 10, Space.World);
+                    transform.Translate(Vector3.right * -CommonDefine.MoveSpeed * Time.deltaTime * 10, Space.World);
                     if (!isDiaoTou)
                     {
                         transform.Rotate(new Vector3(0, 180, 0));
@@ -115,7 +114,7 @@ public class PreYeShouItem : MonoBehaviour
             }
             else
             {
-                transform.Translate(Vector3.right * moveSpeed * Time.deltaTime);
+                transform.Translate(Vector3.right * CommonDefine.MoveSpeed * Time.deltaTime);
                 bool isBlocked = false;
                 //朝向射线
                 Ray2D ray = new Ray2D(transform.position, transform.right);
