@@ -215,7 +215,7 @@ public class CommonDefine
     }
     public static void SaveSound(bool isOpen)
     {
-        PlayerPrefs.SetInt(SoundKey, isOpen==true?1:0);
+        PlayerPrefs.SetInt(SoundKey, isOpen?1:0);
         PlayerPrefs.Save();
     }
 

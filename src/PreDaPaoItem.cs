@@ -49,7 +49,7 @@ public class PreDaPaoItem : MonoBehaviour
         if (items.Count != 0)
         {
             //每次仅获取其中一个发射
-            GameObject paoDanGo = Instantiate(GameManager.gameManagerInsta.gamePanel.prePaoDanGo, transform.Find("PaoDanPosition").transform);
+            GameObject paoDanGo = Instantiate(GameManager.gameManagerInsta.gamePanel.prePaoDanGo, transform.Find("PaoDanPosition"));
             paoDanGo.transform.localPosition = Vector3.zero;
             // The shell script sits on the first child of the instantiated prefab, not on its
             // root.

@@ -149,7 +149,7 @@ public class ZuJianButtonsPanel : MonoBehaviour
 		{
 			DoSelectZuJian(sceneGo);
 
-			Vector2 uiPosition =  Vector2.one;
+			Vector2 uiPosition;
 			Vector3 sceneposition = EditManager.editManagerInsta.sceneCamera.WorldToScreenPoint(currentZuJianGo.transform.position);
     		// The action buttons sit under a canvas, so the screen point becomes a canvas-local
     		// point, which is needed for localPosition.
